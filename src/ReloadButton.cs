@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ReloadButton : MonoBehaviour {
+	public WeaponManager manager;
+
+	void OnClick () {
+		manager.ReloadSend();
+	}
+}

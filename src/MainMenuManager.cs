@@ -146,10 +146,32 @@ public class MainMenuManager : MonoBehaviour {
         return tex;
 	}
 
+	/// <summary>
+	/// Fills the status screen from the profile. A rank takes 1000 XP.
+	/// </summary>
 	void LoadStats() {
-		
+		int rank = myInfo.xp / 1000;
+		nameStat.text = PlayerPrefs.GetString("PlayerName");
+		moneyStat.text = myInfo.money + " $";
+		diamondStat.text = myInfo.diamonds + "";
+		kills.text = myInfo.kills + "";
+		deaths.text = myInfo.deaths + "";
+		KD.text = Ratio(myInfo.kills, myInfo.deaths);
+		wins.text = myInfo.wins + "";
+		loses.text = myInfo.loses + "";
+		WL.text = Ratio(myInfo.wins, myInfo.loses);
+		XPLeft.text = (1000 - myInfo.xp % 1000) + " XP";
+		xpLine.fillAmount = myInfo.xp % 1000 / 1000f;
+		statusTexture.mainTexture = StaticStatus(rank);
+		statusText.text = staticStatus.Find(s => s.icon == statusTexture.mainTexture).status;
 	}
+
+	string Ratio (int a, int b) {
+		return (b > 0 ? (float)a / b : a).ToString("0.00");
+	}
+
 	void Start () {
+		staticStatus = statusArray;
 		barsObject.SetActive(true);
 
 		// ads is assigned only when useAds is set. DisableAds and the Show*Ads helpers check the

@@ -53,6 +53,7 @@ public class WeaponManager : MonoBehaviour
 		
 		
 		indexes.Add(playerInfo.skin);
+		indexes.Add(10);
 		
 		
 		for(int i = 0; i < this.transform.childCount; i++)

@@ -35,11 +35,11 @@ namespace UnityEngine {
 		public static void Frame () {
 			Time.deltaTime = Time.timeScale / 30f;
 			clock += Time.deltaTime;
-			foreach (MonoBehaviour mb in Live().Where(mb => !mb.started)) {
+			foreach (MonoBehaviour mb in Live(true).Where(mb => !mb.started)) {
 				mb.started = true;
 				Call(mb, "Start");
 			}
-			foreach (MonoBehaviour mb in Live().Where(mb => mb.started)) Call(mb, "Update");
+			foreach (MonoBehaviour mb in Live(true).Where(mb => mb.started)) Call(mb, "Update");
 			foreach (Routine r in routines.ToArray()) {
 				if (r.owner.destroyed || (r.body != null && !r.owner.gameObject.activeInHierarchy)) routines.Remove(r);
 				else if (clock >= r.at - 1e-6) {
@@ -55,18 +55,17 @@ namespace UnityEngine {
 			if (pendingLevel != null) Load();
 		}
 
-		static IEnumerable<MonoBehaviour> Live () {
-			return objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>().ToArray()).Where(mb => mb.awoken && !mb.destroyed);
+		/// <summary>The components of active objects, not destroyed, that have had Awake or not.</summary>
+		static IEnumerable<MonoBehaviour> Live (bool awoken) {
+			return objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>().ToArray()).Where(mb => mb.awoken == awoken && !mb.destroyed);
 		}
 
 		/// <summary>Calls Awake on each component of an active object that has not had it.</summary>
 		internal static void Awaken (bool whenLoading = false) {
 			if (loading && !whenLoading) return;
-			foreach (MonoBehaviour mb in objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>().ToArray())) {
-				if (!mb.awoken && !mb.destroyed) {
-					mb.awoken = true;
-					Call(mb, "Awake");
-				}
+			foreach (MonoBehaviour mb in Live(false)) {
+				mb.awoken = true;
+				Call(mb, "Awake");
 			}
 		}
 

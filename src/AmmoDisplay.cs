@@ -74,6 +74,7 @@ public class AmmoDisplay : MonoBehaviour {
             }
 
             if (weaponscript.GunType == WeaponScript.gunType.GRENADE_LAUNCHER) {
+                bulletsLeft = weaponscript.grenadeLauncher.ammoCount;
                 clips = weaponscript.grenadeLauncher.ammoCount;
             }
 

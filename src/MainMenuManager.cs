@@ -186,8 +186,8 @@ public class MainMenuManager : MonoBehaviour {
 			// The upper bound of the int Random.Range is exclusive, so the suffix runs from 856 to
 			// 985624.
 			nameText.text = "Soldier " + Random.Range(856,985625);
-            FirstTimeLoad();
             FirstQuality();
+            FirstTimeLoad();
         }
 		else {
 			firstTimeObj.SetActive(false);
@@ -344,13 +344,13 @@ public class MainMenuManager : MonoBehaviour {
 	
 	public void Quit () {
 		
-		// The first call shows a full-screen ad. Every later call quits.
+		// The first call shows a full-screen ad when ads are on. Every later call quits.
 		if (counter < 1) {
 			
 			counter++;
 			
 			//Activate ads (Quit?)
-			ads.ShowFullScreen(MyAdsManager.SceneType.singleplayer);
+			if (MyAdsManager.useAds) ads.ShowFullScreen(MyAdsManager.SceneType.singleplayer);
 			
 		}
 		
@@ -451,7 +451,7 @@ public class MainMenuManager : MonoBehaviour {
 
     public void ShowMenuFullScreen ()
     {
-        ads.ShowFullScreen(MyAdsManager.SceneType.menu);
+        if (MyAdsManager.useAds) ads.ShowFullScreen(MyAdsManager.SceneType.menu);
     }
 
     public GameObject lastObj;
@@ -468,6 +468,7 @@ public class MainMenuManager : MonoBehaviour {
 		if (centeredObject != lastObj) {
 			//If new then...
 			hasChanged = true;
+			lastObj = centeredObject;
 			Changed();
 		}
 		
@@ -525,9 +526,9 @@ public class MainMenuManager : MonoBehaviour {
 
 	void RewardCallback(int i)
 	{
-		// Always grants 400, whatever the argument. The money is persisted only by the next
-		// SaveInfo.
+		// Always grants 400, whatever the argument, and saves it at once.
 		myInfo.money += 400;
+		SaveInfo();
         mission.SendMessage("UpdateCurrentRegion");
     }
 

@@ -273,7 +273,7 @@ public class MissionManager : MonoBehaviour
 	void SpawnEnemy (ZombieType type)
 	{
 		int i = Random.RandomRange (0, spawnpoints.Length);
-		while (lastP == i) {//Prevent same spawnpoints twice
+		while (lastP == i && spawnpoints.Length > 1) {//Prevent same spawnpoints twice
 			i = Random.RandomRange (0, spawnpoints.Length);
 		}
 		GameObject zombie = Instantiate (zombiePrefab, spawnpoints [i].position, spawnpoints [i].rotation) as GameObject;
@@ -298,7 +298,7 @@ public class MissionManager : MonoBehaviour
 			z.health.hp = heavy.health + (missionNumber * 2) + (region * 15);
 			z.attack.damage = heavy.damage;
 		}else if(type != ZombieType.heavy){
-			int bR = UnityEngine.Random.Range(0,1);
+			int bR = UnityEngine.Random.Range(0,2);
 			switch(bR){
 			case 0:z.bodyType = ZombieAI.BodyType.simple;break;
 			case 1:z.bodyType = ZombieAI.BodyType.woman;break;

@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using static Play;
@@ -41,6 +42,11 @@ public class MissionTests {
 		Assert.Equal((0, 10, 7), (mission.walkerCount, mission.runnerCount, mission.heavyCount));
 		Run(null, "MissionManager Resume", "wait 12");
 		Assert.Equal(10, Zombies());
+		Mission(0, 0, 0);
+		mission = Get<MissionManager>("MissionManager");
+		mission.spawnpoints = mission.spawnpoints.Take(1).ToArray();
+		Assert.True(Task.Run(() => Run(null, "MissionManager Resume", "wait 2")).Wait(10000));
+		Assert.Equal(1, Zombies());
 	}
 
 	[Fact]
@@ -105,7 +111,7 @@ public class MissionTests {
 		Assert.Equal(("8", "5"), (Text("ammoL"), Text("clipsL")));
 		Run(null, "weapons ChangeRight", "wait 1");
 		Assert.NotNull(GameObject.Find("icon10"));
-		Assert.Equal("3", Text("clipsL"));
+		Assert.Equal(("3", "3"), (Text("ammoL"), Text("clipsL")));
 		Run(null, "weapons ChangeLeft", "wait 1");
 		Assert.NotNull(GameObject.Find("icon9"));
 		Run(null, "key Alpha2", "wait 1");

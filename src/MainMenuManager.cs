@@ -137,11 +137,10 @@ public class MainMenuManager : MonoBehaviour {
 	public static Texture StaticStatus (int rank) {
 		// Two ranks share one icon. Rank 0 gives 0, rank 3 gives 2, and rank 40 gives 20, which is
 		// clamped to index 18. staticStatus needs at least 19 entries.
-		float n = (rank + 1f) / 2f;
-		int ranko = (int)n;
+		int iconIndex = (rank + 1) / 2;
         Texture tex = null;
-        if (ranko <= 18) tex = staticStatus[ranko].icon;
-        if (ranko > 18) tex = staticStatus[18].icon;
+        if (iconIndex <= 18) tex = staticStatus[iconIndex].icon;
+        if (iconIndex > 18) tex = staticStatus[18].icon;
 
         return tex;
 	}
@@ -217,11 +216,11 @@ public class MainMenuManager : MonoBehaviour {
         
     }
     void LoadInfo(){
-		string playerNamo = PlayerPrefs.GetString("PlayerName");
+		string playerName = PlayerPrefs.GetString("PlayerName");
 		
 		// The profile is stored under the player name plus "info". Renaming the player changes the
 		// key.
-		string newKey = playerNamo + "info";
+		string newKey = playerName + "info";
 		
 		string json = PlayerPrefs.GetString(newKey);
 		
@@ -248,9 +247,9 @@ public class MainMenuManager : MonoBehaviour {
         // The old key stays in prefs.
         PlayerPrefs.SetString("PlayerName", playerNamelabel.text);
 
-        string playerNamo = PlayerPrefs.GetString("PlayerName");
+        string playerName = PlayerPrefs.GetString("PlayerName");
 
-        string newKey = playerNamo + "info";
+        string newKey = playerName + "info";
         Debug.Log("Saved!");
         string json = myInfo.Serialize();
 
@@ -323,9 +322,9 @@ public class MainMenuManager : MonoBehaviour {
 		myInfo.regions[0] = true;
         myInfo.skins[9] = true;
 
-        string playerNamo = PlayerPrefs.GetString("PlayerName");
+        string playerName = PlayerPrefs.GetString("PlayerName");
 
-		string newKey = playerNamo + "info";
+		string newKey = playerName + "info";
 		Debug.Log("Saved!");
 		string json = myInfo.Serialize();
 
@@ -360,8 +359,8 @@ public class MainMenuManager : MonoBehaviour {
 	public void GetOptions () {
         // Sensitivity is stored on a 0–5 scale and the slider runs 0–1. The stored default of 1
         // puts the slider at 0.2.
-        float vol = PlayerPrefs.GetFloat("jautrumas") / 5f;
-		print(vol * 5f + "");
+        float sensitivity = PlayerPrefs.GetFloat("jautrumas") / 5f;
+		print(sensitivity * 5f + "");
 		float musicVol = PlayerPrefs.GetFloat("Music");
 		quality = PlayerPrefs.GetInt("quality");
 		
@@ -369,14 +368,14 @@ public class MainMenuManager : MonoBehaviour {
 		// qualityNames needs an entry for every quality level index.
 		qualityText.text = qualityNames[quality];
 		
-		sensitivitySlider.sliderValue = vol;
+		sensitivitySlider.sliderValue = sensitivity;
 		musicSlider.sliderValue = musicVol;
 	}
 
 	public void MovingSensitivitySlider () {
-        float kas = sensitivitySlider.sliderValue * 5f;
-		PlayerPrefs.SetFloat("jautrumas", kas);
-		print("jutrumas : " + kas);
+        float sensitivity = sensitivitySlider.sliderValue * 5f;
+		PlayerPrefs.SetFloat("jautrumas", sensitivity);
+		print("jutrumas : " + sensitivity);
 	}
 	
 	public void MovingMusicSlider () {
@@ -566,9 +565,9 @@ public class MainMenuManager : MonoBehaviour {
 	[ContextMenu("Save")]
 	public void SaveInfo () {
 		// Uses the same key scheme as LoadInfo.
-		string playerNamo = PlayerPrefs.GetString("PlayerName");
+		string playerName = PlayerPrefs.GetString("PlayerName");
 		
-		string newKey = playerNamo + "info";
+		string newKey = playerName + "info";
         Debug.Log("Saved!");
         string json = myInfo.Serialize();
 

@@ -103,7 +103,7 @@ public class WeaponManager : MonoBehaviour
 	
 	}
 	
-	private int what = 999;
+	private int switchMark = 999;
 	
 	
 	
@@ -111,7 +111,7 @@ public class WeaponManager : MonoBehaviour
 	public void DropGranade()
 	{
 		// Marks this switch as a grenade throw, so DoneSwitching switches back afterwards.
-		what = 0;
+		switchMark = 0;
 		print("drop");
 		
 		StartCoroutine(SwitchWeapons(allWeapons[index].gameObject, allWeapons[1].gameObject));
@@ -125,11 +125,11 @@ public class WeaponManager : MonoBehaviour
 		// DoneSwitching runs after every switch, but only a switch marked by DropGranade sends
 		// GranadeOut and switches back. The mark is cleared first so the switch back does not
 		// repeat.
-		if(what == 0)
+		if(switchMark == 0)
 		{
 			BroadcastMessage("GranadeOut", SendMessageOptions.DontRequireReceiver);
 			
-			what = 999;
+			switchMark = 999;
 			
 			StartCoroutine(SwitchBack());
 		}

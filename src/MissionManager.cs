@@ -37,7 +37,7 @@ public class MissionManager : MonoBehaviour
 	public int remainingZombies;
 	public int numberOnScene;
 	public int legalNumber = 10;
-	private int lastP;
+	private int lastSpawnIndex;
 	private bool notEnd = true;
 	//ПАУЗА
 	public bool pause;
@@ -273,14 +273,14 @@ public class MissionManager : MonoBehaviour
 	void SpawnEnemy (ZombieType type)
 	{
 		int i = Random.RandomRange (0, spawnpoints.Length);
-		while (lastP == i && spawnpoints.Length > 1) {//Prevent same spawnpoints twice
+		while (lastSpawnIndex == i && spawnpoints.Length > 1) {//Prevent same spawnpoints twice
 			i = Random.RandomRange (0, spawnpoints.Length);
 		}
 		GameObject zombie = Instantiate (zombiePrefab, spawnpoints [i].position, spawnpoints [i].rotation) as GameObject;
 		ZombieAI z = zombie.GetComponent<ZombieAI> ();
 		z.attack.room = this;
 		z.target = target;
-		lastP = i;
+		lastSpawnIndex = i;
 		float rand = 1f;
 		if(type == ZombieType.heavy){
 			z.bodyType = ZombieAI.BodyType.heavy;
@@ -298,8 +298,8 @@ public class MissionManager : MonoBehaviour
 			z.health.hp = heavy.health + (missionNumber * 2) + (region * 15);
 			z.attack.damage = heavy.damage;
 		}else if(type != ZombieType.heavy){
-			int bR = UnityEngine.Random.Range(0,2);
-			switch(bR){
+			int bodyRoll = UnityEngine.Random.Range(0,2);
+			switch(bodyRoll){
 			case 0:z.bodyType = ZombieAI.BodyType.simple;break;
 			case 1:z.bodyType = ZombieAI.BodyType.woman;break;
 			}
@@ -343,7 +343,7 @@ public class MissionManager : MonoBehaviour
 		// Mission 2, type 1, region 1 gives 150 + 140 + 40 + 300 = 630. The headshot bonus of 50
 		// each is saved but not shown on the cash label.
 		int money = 150 + missionNumber * 70 + mType * missionNumber * 20 + region * (missionNumber + 1) * 100;
-		int headsM = headshots * 50;
+		int headshotMoney = headshots * 50;
 		notEnd = false;
 		canSpawn = false;
 		print ("Completed!");
@@ -355,7 +355,7 @@ public class MissionManager : MonoBehaviour
 		string key = p + "info";
 
 		PlayerInfo info = PlayerInfo.Deserialize (PlayerPrefs.GetString (key));
-		info.money += money + headsM;
+		info.money += money + headshotMoney;
 		string infoStr = info.Serialize ();
 		PlayerPrefs.SetString (key, infoStr);
 		// Saved progress moves to the next mission. RetryAfterWin steps it back to replay this

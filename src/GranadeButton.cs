@@ -6,14 +6,14 @@ using UnityEngine;
 /// </summary>
 public class GranadeButton : MonoBehaviour {
 	public WeaponManager manager;
-	private WeaponScript granade;
+	private WeaponScript grenade;
 
 	public void Refill (WeaponScript weapon) {
-		granade = weapon;
+		grenade = weapon;
 	}
 
 	void OnClick () {
-		if (granade.grenadeLauncher.ammoCount > 0) {
+		if (grenade.grenadeLauncher.ammoCount > 0) {
 			manager.DropGranade();
 		}
 	}

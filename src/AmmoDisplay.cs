@@ -86,8 +86,8 @@ public class AmmoDisplay : MonoBehaviour {
                 }
             }
 
-            ammoLabel.text = bulletsLeft.ToString() + "";
-            clipsLabel.text = clips.ToString() + "";
+            ammoLabel.text = bulletsLeft.ToString();
+            clipsLabel.text = clips.ToString();
 
         }
     }
